@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Com.MarchingBytes.EasyMobile;
-using Photon;
 using I2.Loc;
 using SSTP;
 using Sirenix.OdinInspector;
 using RALRENOR;
 using RALRENOR.Achievement.StorageImpl;
 using RALRENOR.Util.Extensions;
-using RALRENOR.Challenge;
 using RALRENOR.UI.CurvedUI;
 using RALRENOR.Util;
 using UnityEngine;

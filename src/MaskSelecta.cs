@@ -5,7 +5,6 @@ using RALRENOR.Util.Extensions;
 using UnityEngine;
 using RALRENOR.Util;
 using UnityEngine.UI;
-using Pdk;
 using Sirenix.OdinInspector;
 using TMPro;
 

@@ -1,6 +1,5 @@
 using RALRENOR;
 using UnityEngine;
-using UnityEngine.Events;
 using VRTK;
 
 [AddComponentMenu("VRTK/Scripts/Locomotion/RALRENOR_TunnelOverlay")]

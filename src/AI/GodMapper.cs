@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RALRENOR.Maps;
 
 namespace RALRENOR.AI {
     /// <summary>

@@ -1,8 +1,6 @@
-using HSVPicker;
 using System;
 using RALRENOR.Entities;
 using RALRENOR.Entities.AI;
-using RALRENOR.Physics;
 using RALRENOR.Units.Data;
 using RALRENOR.Units.Renderers;
 using UnityEngine;

@@ -5,7 +5,6 @@ using RALRENOR.Audio;
 using RALRENOR.Entities;
 using RALRENOR.Entities.AI;
 using RALRENOR.Pathfinding;
-using RALRENOR.Tutorial;
 using RALRENOR.Units.Data;
 using RALRENOR.Units.Renderers;
 using UnityEngine;

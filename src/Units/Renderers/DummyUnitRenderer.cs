@@ -1,4 +1,3 @@
-using map.path;
 using System;
 using RALRENOR.Pathfinding;
 using UnityEngine;

@@ -1,9 +1,6 @@
-using RALRENOR.External.Decal;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using map.path;
 using RALRENOR.Pathfinding;
-using HSVPicker;
 
 namespace RALRENOR.Units.Renderers
 {

@@ -1,0 +1,35 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace RALRENOR.Example
+{
+	/// <summary>
+	/// Does Unity's part: builds the scene, runs frames with scripted input and prints the log, then
+	/// a summary of each job. Unity's own flags (-nonVR, -JOINGAME json) are read by the game;
+	/// -steamvr and -disablevr choose the headset rig.
+	/// </summary>
+	public static class Program
+	{
+		public const float FrameTime = 1f / 60f;
+
+		public static void Main(string[] args)
+		{
+			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
+			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
+			EngineHost.Load();
+			for (int frame = 0; frame < 120; frame++)
+			{
+				// Scripted input: the headset loses focus for a few frames; the overlay's scene
+				// foldout is clicked once.
+				OVRManager.hasInputFocus = frame < 10 || frame >= 15;
+				if (frame == 20)
+				{
+					GUILayout.Click("Main");
+				}
+				EngineHost.Frame(FrameTime);
+			}
+			bootstrap.PrintSummary();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace RALRENOR
+{
+	public static class DebugCommands
+	{
+		public static string LastUsedLobby;
+	}
+}
