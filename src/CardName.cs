@@ -1,0 +1,10 @@
+namespace RALRENOR
+{
+	public enum CardName
+	{
+		Archer,
+		Bomber,
+		Fortify,
+		Wizard
+	}
+}

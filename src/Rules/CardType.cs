@@ -1,0 +1,8 @@
+namespace RALRENOR.Rules
+{
+	public enum CardType
+	{
+		Unit,
+		Spell
+	}
+}
