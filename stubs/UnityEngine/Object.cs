@@ -106,7 +106,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField)))
+					if ((f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0) || f.IsDefined(typeof(SerializeField)))
 					{
 						f.SetValue(to, Remap(f.GetValue(from), map));
 					}
