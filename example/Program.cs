@@ -17,6 +17,7 @@ namespace RALRENOR.Example
 		{
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
+			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
 			EngineHost.Load();
 			for (int frame = 0; frame < 120; frame++)
 			{
@@ -27,9 +28,19 @@ namespace RALRENOR.Example
 				{
 					GUILayout.Click("Main");
 				}
+				// The mercenary widget opens on the unit cards; one is clicked.
+				if (frame == 30)
+				{
+					mercenary.Open();
+				}
+				if (frame == 40)
+				{
+					mercenary.Click(CardName.Wizard);
+				}
 				EngineHost.Frame(FrameTime);
 			}
 			bootstrap.PrintSummary();
+			mercenary.PrintSummary();
 		}
 	}
 }

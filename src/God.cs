@@ -6,7 +6,7 @@ namespace RALRENOR
 	/// <summary>
 	/// One side of a match: its seat, id, colour, state and a magic pool that fills at its rate.
 	/// </summary>
-	public class God : MonoBehaviour
+	public class God : MonoBehaviour, IChooserWidgetProvider
 	{
 		public enum GodState
 		{
@@ -61,6 +61,13 @@ namespace RALRENOR
 		public bool WarBegun()
 		{
 			return this.State == GodState.War;
+		}
+
+		private readonly CardInstanceList m_cardInstanceList = new CardInstanceList();
+
+		public CardInstanceList GetCardInstanceList()
+		{
+			return this.m_cardInstanceList;
 		}
 	}
 }

@@ -1,0 +1,6 @@
+namespace RALRENOR
+{
+	public class ChooserWidgetVR : ChooserWidget
+	{
+	}
+}

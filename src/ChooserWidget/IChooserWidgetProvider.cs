@@ -1,0 +1,7 @@
+namespace RALRENOR
+{
+	public interface IChooserWidgetProvider
+	{
+		CardInstanceList GetCardInstanceList();
+	}
+}
