@@ -30,8 +30,8 @@ namespace RALRENOR.Example
 			scene.God = bootstrap.Player.gameObject.AddComponent<God>();
 			ChooserWidgetElementData[] deck =
 			{
-				_data(CardName.Bomber, CardType.Spell, 0), _data(CardName.Archer, CardType.Unit, 0),
-				_data(CardName.Fortify, CardType.Unit, 10), _data(CardName.Wizard, CardType.Unit, 0)
+				_data(CardName.Fortify, CardType.Spell, 0), _data(CardName.Archer, CardType.Unit, 0),
+				_data(CardName.Bomber, CardType.Unit, 10), _data(CardName.Wizard, CardType.Unit, 0)
 			};
 			scene.MainWidget = _widget<ChooserWidget>(new GameObject("MainHand"), deck.Take(2));
 			scene.MainWidget.Hand.AddRange(scene.MainWidget.PlayerDeck.Cards);

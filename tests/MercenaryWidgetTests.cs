@@ -40,15 +40,15 @@ namespace RALRENOR.Tests
 			ChooserWidget widget = scene.Mercenary.Widget;
 
 			Assert.IsType<ChooserWidgetVR>(widget);
-			Assert.Equal(new[] { CardName.Archer, CardName.Fortify, CardName.Wizard }, _cards(widget.PrimaryCards));
+			Assert.Equal(new[] { CardName.Archer, CardName.Bomber, CardName.Wizard }, _cards(widget.PrimaryCards));
 			Assert.Empty(widget.SecondaryCards);
-			// The locked Fortify shows as available too.
+			// The locked Bomber shows as available too.
 			Assert.All(widget.PrimaryCards, c => Assert.True(c.Visuals.IsAvailable && c.gameObject.activeSelf && scene.God.GetCardInstanceList().GetCardInstance(c).IsSwappedOut));
 			Assert.Equal("Unit", widget.Title.text);
 
 			ChooserWidgetElement archer = widget.PrimaryCards[0];
 			scene.Mercenary.SetHandToCardType(CardType.Spell);
-			Assert.Equal(new[] { CardName.Bomber }, _cards(widget.PrimaryCards));
+			Assert.Equal(new[] { CardName.Fortify }, _cards(widget.PrimaryCards));
 			Assert.False(archer.gameObject.activeSelf);
 		}
 
@@ -61,9 +61,9 @@ namespace RALRENOR.Tests
 			scene.Click(CardName.Wizard);
 
 			// The hand's spell comes first: the swap counts within the card type, in hand and deck.
-			Assert.Equal(new[] { CardName.Bomber, CardName.Wizard }, _cards(scene.MainWidget.Hand));
+			Assert.Equal(new[] { CardName.Fortify, CardName.Wizard }, _cards(scene.MainWidget.Hand));
 			Assert.Equal(new[] { CardName.Wizard }, _cards(scene.MainWidget.PrimaryCards));
-			Assert.Equal(new[] { CardName.Bomber }, _cards(scene.MainWidget.SecondaryCards));
+			Assert.Equal(new[] { CardName.Fortify }, _cards(scene.MainWidget.SecondaryCards));
 			Assert.True(scene.MainWidget.IsOpen && scene.MainWidget.PrimaryCards[0].gameObject.activeSelf);
 			Assert.True(widget.PrimaryCards.Single(c => c.Data.Card == CardName.Wizard).IsSelected);
 			Assert.False(widget.IsOpen);
@@ -77,14 +77,14 @@ namespace RALRENOR.Tests
 			ChooserWidget widget = scene.Mercenary.Widget;
 
 			PlayerProfile.CurrentPlayer.Level = 9;
-			scene.Click(CardName.Fortify);
-			Assert.Equal(new[] { CardName.Bomber, CardName.Archer }, _cards(scene.MainWidget.Hand));
+			scene.Click(CardName.Bomber);
+			Assert.Equal(new[] { CardName.Fortify, CardName.Archer }, _cards(scene.MainWidget.Hand));
 			Assert.True(widget.IsOpen);
 			Assert.DoesNotContain(widget.PrimaryCards, c => c.IsSelected || !c.gameObject.activeSelf);
 
 			PlayerProfile.CurrentPlayer.Level = 10;
-			scene.Click(CardName.Fortify);
-			Assert.Equal(new[] { CardName.Bomber, CardName.Fortify }, _cards(scene.MainWidget.Hand));
+			scene.Click(CardName.Bomber);
+			Assert.Equal(new[] { CardName.Fortify, CardName.Bomber }, _cards(scene.MainWidget.Hand));
 		}
 
 		[Fact]
