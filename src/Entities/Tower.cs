@@ -1,0 +1,6 @@
+namespace RALRENOR.Entities
+{
+	public class Tower : Entity
+	{
+	}
+}
