@@ -17,8 +17,10 @@ namespace RALRENOR.Example
 		{
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
+			MatchScene match = MatchScene.Build();
 			EngineHost.Load();
-			for (int frame = 0; frame < 120; frame++)
+			match.Command();
+			for (int frame = 0; frame < 360; frame++)
 			{
 				// Scripted input: the headset loses focus for a few frames; the overlay's scene
 				// foldout is clicked once.
@@ -30,6 +32,7 @@ namespace RALRENOR.Example
 				EngineHost.Frame(FrameTime);
 			}
 			bootstrap.PrintSummary();
+			match.PrintSummary();
 		}
 	}
 }
