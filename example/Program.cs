@@ -18,8 +18,10 @@ namespace RALRENOR.Example
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
 			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
+			MatchScene match = MatchScene.Build(mercenary.God);
 			EngineHost.Load();
-			for (int frame = 0; frame < 120; frame++)
+			match.Command();
+			for (int frame = 0; frame < 360; frame++)
 			{
 				// Scripted input: the headset loses focus for a few frames; the overlay's scene
 				// foldout is clicked once.
@@ -41,6 +43,7 @@ namespace RALRENOR.Example
 			}
 			bootstrap.PrintSummary();
 			mercenary.PrintSummary();
+			match.PrintSummary();
 		}
 	}
 }
