@@ -17,6 +17,7 @@ namespace RALRENOR.Example
 		{
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
+			MaskScene masks = MaskScene.Build(bootstrap.Player);
 			EngineHost.Load();
 			for (int frame = 0; frame < 120; frame++)
 			{
@@ -27,9 +28,11 @@ namespace RALRENOR.Example
 				{
 					GUILayout.Click("Main");
 				}
+				masks.Step(frame);
 				EngineHost.Frame(FrameTime);
 			}
 			bootstrap.PrintSummary();
+			masks.PrintSummary();
 		}
 	}
 }

@@ -23,5 +23,28 @@ namespace RALRENOR
 				this.Controllers[i].SetActive(render);
 			}
 		}
+
+		private int m_personalMaskIndex;
+
+		public int CurrentPersonalMaskIndex()
+		{
+			return this.m_personalMaskIndex;
+		}
+
+		public void SetNewMask(int index)
+		{
+			this.m_personalMaskIndex = index;
+		}
+
+		public bool IsSelectPressed()
+		{
+			return Input.GetMouseButton(0);
+		}
+
+		// One mouse pointer stands for either hand here, so the flag changes nothing.
+		public Ray GetInputPointerRay(bool otherHand)
+		{
+			return Camera.main.ScreenPointToRay(Input.mousePosition);
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using I2.Loc;
+using TMPro;
 using UnityEngine;
 
 namespace RALRENOR.Util.Extensions
@@ -16,6 +18,27 @@ namespace RALRENOR.Util.Extensions
 		public static bool IsNullOrEmpty(this string s)
 		{
 			return string.IsNullOrEmpty(s);
+		}
+
+		public static void SetLocTerm(this TMP_Text text, string term)
+		{
+			text.text = LocalizationManager.GetTranslation(term);
+		}
+
+		public static void UpdateLayerRecursively(this GameObject gameObject, int layer)
+		{
+			gameObject.layer = layer;
+			foreach (Transform child in gameObject.transform)
+			{
+				child.gameObject.UpdateLayerRecursively(layer);
+			}
+		}
+
+		public static void SetIdentityLocal(this Transform transform)
+		{
+			transform.localPosition = Vector3.zero;
+			transform.localRotation = Quaternion.identity;
+			transform.localScale = Vector3.one;
 		}
 	}
 }
