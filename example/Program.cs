@@ -17,6 +17,7 @@ namespace RALRENOR.Example
 		{
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
+			MaskScene masks = MaskScene.Build(bootstrap.Player);
 			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
 			MatchScene match = MatchScene.Build(mercenary.God);
 			EngineHost.Load();
@@ -30,6 +31,7 @@ namespace RALRENOR.Example
 				{
 					GUILayout.Click("Main");
 				}
+				masks.Step(frame);
 				// The mercenary widget opens on the unit cards; one is clicked.
 				if (frame == 30)
 				{
@@ -42,6 +44,7 @@ namespace RALRENOR.Example
 				EngineHost.Frame(FrameTime);
 			}
 			bootstrap.PrintSummary();
+			masks.PrintSummary();
 			mercenary.PrintSummary();
 			match.PrintSummary();
 		}
