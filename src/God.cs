@@ -6,7 +6,7 @@ namespace RALRENOR
 	/// <summary>
 	/// One side of a match: its seat, id, colour, state and a magic pool that fills at its rate.
 	/// </summary>
-	public class God : MonoBehaviour
+	public class God : MonoBehaviour, IRegionOwner
 	{
 		public enum GodState
 		{
@@ -24,6 +24,11 @@ namespace RALRENOR
 		public float MagicPool;
 		public float MagicPoolMax = 10f;
 		public float MagicFillRate = 1f;
+
+		int IRegionOwner.GodID
+		{
+			get { return this.GodID; }
+		}
 
 		public string GodIDString
 		{

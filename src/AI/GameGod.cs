@@ -31,7 +31,7 @@ namespace RALRENOR.AI {
         }
 
         public IGod GetOpponent() {
-            throw new NotImplementedException();
+            return GodMapper.Instance.GetIGod(m_god.GetOpponent());
         }
 
         public IRegionOwner AsRegionOwner {

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using RALRENOR.Pathfinding;
+using UnityEngine;
+
+namespace RALRENOR.AI {
+    /// <summary>
+    /// A god played by the AI: every ThinkInterval of its tactics data it calculates its actions and
+    /// logs the one of highest weight.
+    /// </summary>
+    public class AIPlayer : God {
+        public List<ChooserWidgetElementData> Cards = new List<ChooserWidgetElementData>();
+        public TacticsGameData TacticsData;
+        public float SkillLevel = 1f;
+        public AIMap Map = new AIMap();
+
+        private float m_nextThinkTime;
+
+        public AITactics Tactics { get; private set; }
+        public BattleSimAction BestAction { get; private set; }
+
+        public override bool IsAI() {
+            return true;
+        }
+
+        public void Start() {
+            Tactics = new AITactics(GodMapper.Instance.GetIGod(this), TacticsData, Map, new RegionGroundTester(), SkillLevel);
+        }
+
+        public new void Update() {
+            base.Update();
+            if (Time.time < m_nextThinkTime) {
+                return;
+            }
+            m_nextThinkTime = Time.time + TacticsData.ThinkInterval;
+
+            Tactics.CalculateActions();
+            BestAction = Tactics.Actions.OrderByDescending(a => a.Weight).First();
+            Debug.Log(GodIDString + " AI: " + BestAction.DebugInfo + " at " + BestAction.Position + ", weight " + BestAction.Weight);
+        }
+    }
+}

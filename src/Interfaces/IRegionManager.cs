@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace RALRENOR.Interfaces {
+    public interface IRegionManager {
+        bool CanSpawn(IRegionOwner god, Vector3 pos);
+    }
+}

@@ -1,0 +1,6 @@
+namespace RALRENOR.Util
+{
+	public interface ILogger
+	{
+	}
+}
