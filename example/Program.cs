@@ -18,8 +18,11 @@ namespace RALRENOR.Example
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
 			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
+			AIScene ai = AIScene.Build();
+			MatchScene match = ai.Match;
 			EngineHost.Load();
-			for (int frame = 0; frame < 120; frame++)
+			match.Command();
+			for (int frame = 0; frame < 360; frame++)
 			{
 				// Scripted input: the headset loses focus for a few frames; the overlay's scene
 				// foldout is clicked once.
@@ -41,6 +44,8 @@ namespace RALRENOR.Example
 			}
 			bootstrap.PrintSummary();
 			mercenary.PrintSummary();
+			match.PrintSummary();
+			ai.PrintSummary();
 		}
 	}
 }
