@@ -12,7 +12,8 @@ namespace RALRENOR.Example
 	/// <summary>
 	/// The match with Red played by an AIPlayer (a melee, a ranged and a spell card, the shipped
 	/// tactics data), regions owned by Blue, by nobody and by Red (layer 14), and a Blue Wizard at
-	/// Red's tower. The AI thinks during the frames.
+	/// Red's tower, made sturdier so it stands through the run. The AI thinks during the frames;
+	/// the local player's god, when given, is Blue.
 	/// </summary>
 	public class AIScene
 	{
@@ -20,14 +21,14 @@ namespace RALRENOR.Example
 		public AIPlayer AI;
 		public Unit Wizard;
 
-		public static AIScene Build()
+		public static AIScene Build(God blue = null)
 		{
 			var scene = new AIScene();
 			scene.AI = new GameObject("Red").AddComponent<AIPlayer>();
 			scene.AI.SeatNumber = 1;
 			scene.AI.GodID = 1;
 			scene.AI.MagicPool = 10;
-			scene.Match = MatchScene.Build(scene.AI);
+			scene.Match = MatchScene.Build(blue, scene.AI);
 			scene.AI.TacticsData = LoadTacticsData();
 			scene.AI.Map = new AIMap { Origin = new Vector3(-10, 0, -10), Width = 21, Height = 23 };
 			scene._addCard(CardName.Bomber, CardType.Unit);
@@ -36,6 +37,7 @@ namespace RALRENOR.Example
 			AddRegion("Blue Region", scene.Match.Blue, new Vector3(0, 0, -5), new Vector3(20, 1, 10));
 			AddRegion("Middle Region", null, new Vector3(0, 0, 2.5f), new Vector3(20, 1, 5));
 			AddRegion("Red Region", scene.AI, new Vector3(0, 0, 8.5f), new Vector3(20, 1, 7));
+			scene.Match.RedTower.Health = 20;
 			scene.Wizard = MatchScene.AddUnit<Unit>("Blue Wizard", scene.Match.Blue, new Vector3(-2, 0, 10), EntityType.Wizard);
 			scene.Wizard.CurrentBattleStats.UnitAttackMaxRange = 4;
 			return scene;

@@ -35,13 +35,13 @@ namespace RALRENOR.Example
 		public UnitSlots.SlotToken RunnerSlot;
 		public readonly List<Entity> Entities = new List<Entity>();
 
-		public static MatchScene Build(God red = null)
+		public static MatchScene Build(God blue = null, God red = null)
 		{
 			var scene = new MatchScene();
 			scene.Wedge = EngineHost.Prefab("Wedge").AddComponent<Formation>();
 			scene.Wedge.PrefferedAgentType = 1;
 			new GameObject("FormationManager").AddComponent<FormationManager>().Formations.Add(scene.Wedge.gameObject);
-			scene.Blue = AddGod("Blue", 0);
+			scene.Blue = blue ?? AddGod("Blue", 0);
 			scene.Red = red ?? AddGod("Red", 1);
 			scene.BlueTower = scene._add(AddTower("Blue Tower", scene.Blue, new Vector3(0, 0, -4), 12));
 			scene.RedTower = scene._add(AddTower("Red Tower", scene.Red, new Vector3(-5, 0, 8), 8));

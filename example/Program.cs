@@ -18,7 +18,7 @@ namespace RALRENOR.Example
 			var headset = args.Contains("-steamvr") ? ControllerSetup.ControllerPlatform.SteamVR : ControllerSetup.ControllerPlatform.Oculus;
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
 			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
-			AIScene ai = AIScene.Build();
+			AIScene ai = AIScene.Build(mercenary.God);
 			MatchScene match = ai.Match;
 			EngineHost.Load();
 			match.Command();
