@@ -1,7 +1,9 @@
 using UnityEngine;
 
-namespace RALRENOR.Interfaces {
-    public interface IRegionManager {
-        bool CanSpawn(IRegionOwner god, Vector3 pos);
-    }
+namespace RALRENOR.Interfaces
+{
+	public interface IRegionManager
+	{
+		bool CanSpawn(IRegionOwner god, Vector3 pos);
+	}
 }
