@@ -19,7 +19,8 @@ namespace RALRENOR.Example
 			BootstrapScene bootstrap = BootstrapScene.Build(headset, args.Contains("-disablevr"));
 			MaskScene masks = MaskScene.Build(bootstrap.Player);
 			MercenaryScene mercenary = MercenaryScene.Build(bootstrap);
-			MatchScene match = MatchScene.Build(mercenary.God);
+			AIScene ai = AIScene.Build(mercenary.God);
+			MatchScene match = ai.Match;
 			EngineHost.Load();
 			match.Command();
 			for (int frame = 0; frame < 360; frame++)
@@ -47,6 +48,7 @@ namespace RALRENOR.Example
 			masks.PrintSummary();
 			mercenary.PrintSummary();
 			match.PrintSummary();
+			ai.PrintSummary();
 		}
 	}
 }
