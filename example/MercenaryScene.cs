@@ -92,7 +92,7 @@ namespace RALRENOR.Example
 			this.HandBefore = MercenaryScene.Describe(this.MainWidget);
 			this.Mercenary.Widget.Open(Vector3.up);
 			this.Mercenary.SetHandToCardType(CardType.Unit);
-			if (!BootstrapMainUI.Instance.isVRMode)
+			if (this.Mercenary.Widget is ChooserWidget2D)
 			{
 				this.Mercenary.EnterStateOpening2D();
 			}
