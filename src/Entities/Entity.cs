@@ -22,16 +22,6 @@ namespace RALRENOR.Entities
 			EntityManager.Instance.Add(this);
 		}
 
-		protected virtual void Update()
-		{
-			// Unity destroys at the end of the frame and the engine stand-in at once, so a dead
-			// entity goes on its next Update, after the hit that killed it is over.
-			if (m_isDestroyed)
-			{
-				Destroy(this.gameObject);
-			}
-		}
-
 		public void OnDestroy()
 		{
 			m_isDestroyed = true;
@@ -83,6 +73,7 @@ namespace RALRENOR.Entities
 			if (this.Health <= 0)
 			{
 				m_isDestroyed = true;
+				Destroy(this.gameObject);
 			}
 		}
 	}

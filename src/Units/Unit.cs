@@ -63,9 +63,8 @@ namespace RALRENOR.Units
 			return new AttackEntityGoal(this, EntityType.Unit | EntityType.Tower);
 		}
 
-		protected override void Update()
+		public void Update()
 		{
-			base.Update();
 			m_goalSelector.Update(Time.deltaTime);
 			if (m_pathEnabled && m_path != null && m_pathCorner < m_path.corners.Length)
 			{

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (not rebuilt): the host's part. The host builds a scene in code,
 // calls Load as Unity does when a scene has loaded (Awake for each active component), then runs
-// frames: Time, then Start, Update and OnGUI on active, enabled behaviours. A component added after
-// Load wakes at once. An exception from a callback is logged and the frame goes on.
+// frames: Time, then Start, Update and OnGUI on active, enabled behaviours; what is destroyed
+// during a frame goes at its end. A component added after Load wakes at once. An exception from a
+// callback is logged and the frame goes on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +13,8 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
+		internal static readonly List<Object> s_pendingDestroy = new List<Object>();
+		internal static bool s_inFrame;
 		private static bool s_loaded;
 
 		/// <summary>A GameObject in no scene: no callbacks, not found; Instantiate copies it into the scene.</summary>
@@ -35,6 +38,7 @@ namespace UnityEngine
 			Time.time += deltaTime;
 			Time.frameCount++;
 			Input.NextFrame();
+			s_inFrame = true;
 			List<MonoBehaviour> live = Live();
 			foreach (MonoBehaviour b in live.Where(b => !b.m_started))
 			{
@@ -51,6 +55,12 @@ namespace UnityEngine
 				Call(b, "OnGUI");
 			}
 			GUILayout.s_clicks.Clear();
+			s_inFrame = false;
+			foreach (Object obj in s_pendingDestroy.ToList())
+			{
+				Object.Destroy(obj);
+			}
+			s_pendingDestroy.Clear();
 		}
 
 		/// <summary>Clears the scene and the engine's state (tests).</summary>

@@ -50,6 +50,12 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// Inside a frame, as in Unity, the object goes at the end of the frame.
+			if (EngineHost.s_inFrame)
+			{
+				EngineHost.s_pendingDestroy.Add(obj);
+				return;
+			}
 			if (obj is GameObject go)
 			{
 				go.DestroyTree();
