@@ -129,7 +129,7 @@ namespace UnityEngine
 
 		private static void Call(MonoBehaviour b, string callback)
 		{
-			if (!b || (callback != "OnDestroy" && (!b.enabled || !b.gameObject.activeInHierarchy)) && callback != "Awake")
+			if ((!b && callback != "OnDestroy") || (callback != "OnDestroy" && (!b.enabled || !b.gameObject.activeInHierarchy)) && callback != "Awake")
 			{
 				return;
 			}
