@@ -43,6 +43,7 @@ namespace RALRENOR.Example
 			var simulator = new GameObject("SDKSetup Simulator").AddComponent<VRTK_SDKSetup>();
 			simulator.transform.SetParent(sdkManager.transform);
 			simulator.gameObject.SetActive(false);
+			_rig("SimulatorRig", ControllerSetup.ControllerPlatform.Simulator).transform.SetParent(simulator.transform);
 
 			var eventSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
 			eventSystem.gameObject.AddComponent<StandaloneInputModule>().enabled = false;
@@ -104,6 +105,7 @@ namespace RALRENOR.Example
 		public void PrintSummary()
 		{
 			Console.WriteLine("== Bootstrap ==");
+			Console.WriteLine("SDK setup loaded: " + (VRTK_SDKManager.instance && VRTK_SDKManager.instance.loadedSetup ? VRTK_SDKManager.instance.loadedSetup.name : "none"));
 			Console.WriteLine("mode: " + (Bootstrap.isVRMode ? "VR" : "desktop") + ", platform settings: " + Bootstrap.PlatformSettings.name + ", target frame rate: " + Application.targetFrameRate);
 			Console.WriteLine("UI camera active: " + Bootstrap.UICamera2D.gameObject.activeSelf + ", control method: " + UI.CurvedUI.CurvedUIInputModule.ControlMethod);
 			Console.WriteLine("lobbies: " + BootstrapMainUI.DefaultLobbyName + ", " + BootstrapMainUI.DEFAULT_PRACTICE_LOBBY_NAME);

@@ -1,3 +1,5 @@
+// LocalSettings.LoadSettings starts the local settings of the larger game, which are not in this
+// project; nothing here reads what it would set up, so it stays empty.
 using UnityEngine;
 
 namespace RALRENOR

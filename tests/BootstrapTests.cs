@@ -91,6 +91,30 @@ public class BootstrapTests : IDisposable
 	}
 
 	[Fact]
+	public void SimulationModeLoadsTheSimulatorRigAndKeepsTheTunnelsBaseValues()
+	{
+		UserInfo.Current.SimulationMode = true;
+		BootstrapScene scene = _start(frames: 2);
+		Assert.Same(scene.Bootstrap.SimulatorRig, VRTK.VRTK_SDKManager.instance.loadedSetup);
+		Assert.Null(scene.WwiseListener);
+		Assert.Equal(0.1f, scene.Tunnel.initialEffectSize);
+		Assert.Equal(0.5f, scene.Tunnel.maximumEffectSize);
+	}
+
+	[Theory]
+	[InlineData("-nonVR -JOINGAME {}", "mode: desktop", "friend status from -JOINGAME: set")]
+	[InlineData("-JOINGAME", "mode: VR", "friend status from -JOINGAME: not set")]
+	public void TheProgramReadsUnitysFlagsFromItsCommandLine(string flags, string mode, string friendStatus)
+	{
+		var start = new System.Diagnostics.ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll") + " " + flags) { RedirectStandardOutput = true };
+		using var process = System.Diagnostics.Process.Start(start);
+		string[] output = process.StandardOutput.ReadToEnd().Split('\n');
+		process.WaitForExit();
+		Assert.Contains(output, l => l.StartsWith(mode + ","));
+		Assert.Contains(friendStatus, output.Select(l => l.TrimEnd()));
+	}
+
+	[Fact]
 	public void SteamIsStartedUnlessIgnored()
 	{
 		BootstrapScene scene = _start();
@@ -136,6 +160,9 @@ public class BootstrapTests : IDisposable
 		EngineHost.Frame(Program.FrameTime);
 		Assert.Contains("toggle [x] Main", GUI.Drawn);
 		Assert.Contains("toggle [ ] -GlobalSystem", GUI.Drawn);
+		GUILayout.Click("-[VRTK_SDKManager]");
+		EngineHost.Frame(Program.FrameTime);
+		Assert.Contains("toggle [ ] --SDKSetup Oculus", GUI.Drawn);
 	}
 
 	[Theory]

@@ -79,6 +79,23 @@ public class MaskSelectaTests : IDisposable
 	}
 
 	[Fact]
+	public void InDesktopModeThePickerStaysOffAndTheFirstPageHasNoPageBefore()
+	{
+		EngineHost.Clear();
+		MaskScene scene = MaskScene.Build(BootstrapScene.Build(ControllerSetup.ControllerPlatform.Oculus, true).Player);
+		scene.Player.SetNewMask(0);
+		EngineHost.Load();
+		_frames(10);
+		string state = scene.State();
+		_frames(10, 0f);
+		_frames(3, 0f, true);
+		Assert.Equal(state, scene.State());
+		scene.Selecta.PageBackward();
+		_frames(10);
+		Assert.Equal(state, scene.State());
+	}
+
+	[Fact]
 	public void QuickPageTurnsBuildOnlyTheLastPageAFullDelayAfterIt()
 	{
 		MaskScene scene = _start(0);
@@ -88,6 +105,7 @@ public class MaskSelectaTests : IDisposable
 		scene.Selecta.PageForward();
 		_frames(5);
 		Assert.Equal("MaskPage0(Clone)", scene.Selecta.GetComponentInChildren<MaskPageLayout>().name);
+		Assert.All(scene.Selecta.GetComponentsInChildren<MaskBoSelecta>(), m => Assert.True(m.transform.localScale == Vector3.zero));
 		_frames(2);
 		Assert.Equal("MaskPage2(Clone)", scene.Selecta.GetComponentInChildren<MaskPageLayout>().name);
 	}

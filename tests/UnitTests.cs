@@ -44,6 +44,16 @@ public class UnitTests
 		Assert.True(attacker.GetForwardDirection().x > 0.99f);
 	}
 
+	[Fact]
+	public void ADestroyedUnitLeavesTheEntityManager()
+	{
+		_gods();
+		Unit wizard = MatchScene.AddUnit<Unit>("W", m_red, Vector3.zero, EntityType.Wizard);
+		EngineHost.Load();
+		Object.Destroy(wizard.gameObject);
+		Assert.Empty(EntityManager.Instance.GetEntitiesOfGod(m_red, EntityType.Any, null));
+	}
+
 	[Theory]
 	[InlineData(false, false, 3)]
 	[InlineData(true, false, 2)]

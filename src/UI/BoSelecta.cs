@@ -7,13 +7,24 @@ namespace RALRENOR.UI
 		public GameObject SelectableObject;
 		public bool IsSelected { get; private set; }
 
+		// A selecta that ScaleOut hid stays hidden: hover no longer scales it.
+		private bool m_scaledOut;
+
 		public void Hover()
 		{
+			if (this.m_scaledOut)
+			{
+				return;
+			}
 			this.transform.localScale = Vector3.one * 1.2f;
 		}
 
 		public void UnHover()
 		{
+			if (this.m_scaledOut)
+			{
+				return;
+			}
 			this.transform.localScale = Vector3.one;
 		}
 
@@ -29,6 +40,7 @@ namespace RALRENOR.UI
 
 		public void ScaleOut()
 		{
+			this.m_scaledOut = true;
 			this.transform.localScale = Vector3.zero;
 		}
 	}
