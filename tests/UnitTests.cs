@@ -1,11 +1,13 @@
 using System.Linq;
 using RALRENOR;
+using RALRENOR.AI;
 using RALRENOR.Entities;
 using RALRENOR.Example;
 using RALRENOR.Units;
 using RALRENOR.Units.Goals;
 using RALRENOR.Units.Renderers;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class UnitTests
@@ -71,6 +73,24 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void Splash_BehemothOfAnAI_CountsNoKills()
+	{
+		EngineHost.Clear();
+		AIPlayer ai = new GameObject("Blue").AddComponent<AIPlayer>();
+		ai.enabled = false;
+		m_red = MatchScene.AddGod("Red", 1);
+		Behemoth behemoth = MatchScene.AddUnit<Behemoth>("B", ai, Vector3.zero, EntityType.Behemoth);
+		behemoth.AttackModifiers = AttackModifier.AreaOfEffect;
+		behemoth.CurrentBattleStats.DamageRadius = 2;
+		behemoth.CurrentBattleStats.Damage = 10;
+		Unit foe = MatchScene.AddUnit<Unit>("F", m_red, new Vector3(0, 0, 1), EntityType.Grunt);
+		EngineHost.Load();
+		_run(1.2f);
+		Assert.True(foe.IsDestroyed());
+		Assert.Equal(0, behemoth.Kills);
+	}
+
+	[Fact]
 	public void AttackTargetedEntityGoal_AttacksOnlyItsTarget_BeforeNearerFoes()
 	{
 		_gods();
@@ -107,6 +127,26 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void Cooldown_CarriesOverFromTargetedGoalBackToAttackEntityGoal()
+	{
+		_gods();
+		Unit attacker = MatchScene.AddUnit<Unit>("A", m_blue, Vector3.zero, EntityType.Grunt);
+		attacker.CurrentBattleStats.TimeToFirstAttack = 0.1f;
+		attacker.CurrentBattleStats.TimeBetweenAttacks = 2;
+		Tower tower = MatchScene.AddTower("T", m_red, new Vector3(0, 0, 1), 10);
+		EngineHost.Load();
+		MatchScene.SetTarget(attacker, tower);
+		_run(0.8f);
+		Assert.Equal(9, tower.Health);
+		MatchScene.SetTarget(attacker, null);
+		_run(1.5f);
+		Assert.Equal(9, tower.Health);
+		Assert.IsType<AttackEntityGoal>(attacker.GetGoalSelector().CurrentGoal);
+		_run(1f);
+		Assert.Equal(8, tower.Health);
+	}
+
+	[Fact]
 	public void AttackEntityGoal_TargetLostMidSwing_MissesAndEndsAfterTheSwing()
 	{
 		_gods();
@@ -126,7 +166,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void ArcReactorAttackGoal_OnDummyRenderer_BeamsBeforeEachHitAndStopsWhenTargetDies()
+	public void ArcReactorAttackGoal_OnDummyRenderer_BeamsBeforeEachHit_StaysOnBetweenHits_StopsWhenTargetDies()
 	{
 		_gods();
 		FortifyAttacker fortify = MatchScene.AddUnit<FortifyAttacker>("F", m_red, Vector3.zero, EntityType.FortifyAttacker, false);
@@ -135,14 +175,17 @@ public class UnitTests
 		Tower tower = MatchScene.AddTower("T", m_blue, new Vector3(0, 0, -3), 8);
 		EngineHost.Load();
 		float beamAt = -1, hitAt = -1;
+		bool offBetweenHits = false;
 		for (int i = 0; i < 120; i++)
 		{
 			EngineHost.Frame(1f / 60f);
 			beamAt = beamAt < 0 && fortify.BeamTarget == tower ? Time.time : beamAt;
 			hitAt = hitAt < 0 && tower.Health < 8 ? Time.time : hitAt;
+			offBetweenHits |= tower.Health == 4 && fortify.BeamTarget != tower;
 		}
 		Assert.IsType<DummyUnitRenderer>(fortify.Renderer);
 		Assert.InRange(hitAt - beamAt, 0.45f, 0.55f);
+		Assert.False(offBetweenHits);
 		Assert.True(tower.IsDestroyed());
 		Assert.Null(fortify.BeamTarget);
 	}
@@ -156,6 +199,20 @@ public class UnitTests
 		MatchScene match = MatchScene.Build();
 		EngineHost.Load();
 		MatchScene.GetGoal<AttackEntityGoal>(match.Runner).SetFormationType(toOwnPosition ? match.Runner.GetPos() : match.BlueTower.GetPos());
+		Assert.Equal(expectedAgentType, match.Runner.GetCachedAgentType());
+	}
+
+	[Theory]
+	[InlineData(3, -4, 0)]
+	[InlineData(2.5f, -4.5f, 1)]
+	public void SetFormationType_KeepsPreferredPathUnder1Point3TimesFallbacks_ElseTakesFallback(float x, float z, int expectedAgentType)
+	{
+		EngineHost.Clear();
+		MatchScene match = MatchScene.Build();
+		// straight 4.24 to the Blue tower; through (3, -4) 6 (1.41 times), through (2.5, -4.5) 5.1 (1.2 times)
+		NavMesh.AgentTypePoints[match.Wedge.PrefferedAgentType] = new[] { new Vector3(x, 0, z) };
+		EngineHost.Load();
+		MatchScene.GetGoal<AttackEntityGoal>(match.Runner).SetFormationType(match.BlueTower.GetPos());
 		Assert.Equal(expectedAgentType, match.Runner.GetCachedAgentType());
 	}
 

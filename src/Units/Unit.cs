@@ -205,7 +205,7 @@ namespace RALRENOR.Units
 		public NavMeshPath PathDirtyCalculatePath(Vector3 from, Vector3 to)
 		{
 			NavMeshPath path = new NavMeshPath();
-			NavMesh.CalculatePath(from, to, -1, path);
+			NavMesh.CalculatePath(from, to, new NavMeshQueryFilter { agentTypeID = m_agentType, areaMask = -1 }, path);
 			return path;
 		}
 

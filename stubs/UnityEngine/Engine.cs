@@ -309,12 +309,23 @@ namespace UnityEngine.AI
 		public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
 	}
 
+	public struct NavMeshQueryFilter
+	{
+		public int agentTypeID { get; set; }
+		public int areaMask { get; set; }
+	}
+
 	public static class NavMesh
 	{
-		/// <summary>A straight two-corner path from source to target.</summary>
-		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+		/// <summary>Set by the host: points an agent type's paths pass through (an obstacle it must go round).</summary>
+		public static readonly Dictionary<int, Vector3[]> AgentTypePoints = new Dictionary<int, Vector3[]>();
+
+		/// <summary>From source through the agent type's points, if any, to target; else a straight path.</summary>
+		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshQueryFilter filter, NavMeshPath path)
 		{
-			path.corners = new[] { sourcePosition, targetPosition };
+			Vector3[] points;
+			AgentTypePoints.TryGetValue(filter.agentTypeID, out points);
+			path.corners = new[] { sourcePosition }.Concat(points ?? new Vector3[0]).Append(targetPosition).ToArray();
 			path.status = NavMeshPathStatus.PathComplete;
 			return true;
 		}

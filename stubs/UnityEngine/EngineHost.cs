@@ -76,6 +76,7 @@ namespace UnityEngine
 			Input.mousePosition = Vector3.zero;
 			Input.MouseButtonHeld = false;
 			Input.NextFrame();
+			AI.NavMesh.AgentTypePoints.Clear();
 		}
 
 		internal static IEnumerable<GameObject> Roots()
