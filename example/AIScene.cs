@@ -75,6 +75,11 @@ namespace RALRENOR.Example
 		{
 			BattleSimAction best = this.AI.BestAction;
 			Console.WriteLine("== AI ==");
+			if (best == null)
+			{
+				Console.WriteLine("Red AI: no defence chosen this think");
+				return;
+			}
 			Console.WriteLine(string.Format("Red AI: {0} defence candidates; chose {1} at {2}, weight {3}", DefenseBattleSimAction.DebugStats.Count, best.Card, best.Position, best.Weight));
 		}
 	}

@@ -55,8 +55,56 @@ public class AITests
 			s.AI.TacticsData.BrainOptions.DisableDefense = !beforeWar;
 		});
 		Assert.Null(DefenseBattleSimAction.DebugStats);
-		Assert.Equal(0, scene.AI.BestAction.Weight);
-		Assert.Null(scene.AI.BestAction.Card);
+		Assert.Null(scene.AI.BestAction);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void AIPlayer_ReportsNoChoice_AfterTheWarEnds_OrWhenTheBestWeightIsZero(bool warEnds)
+	{
+		AIScene scene = _think();
+		Assert.NotNull(scene.AI.BestAction);
+		if (warEnds)
+		{
+			scene.AI.State = God.GodState.RoundOver;
+		}
+		else
+		{
+			scene.AI.TacticsData.WeightDefenseMin = 1000;
+		}
+		EngineHost.Frame(scene.AI.TacticsData.ThinkInterval);
+		Assert.Null(scene.AI.BestAction);
+	}
+
+	[Fact]
+	public void MenaceWhereTheAIMayNotSpawn_GetsNoMeleeCandidate()
+	{
+		// the Blue Archer, still a menace to Red's tower, stands in Blue's region
+		AIScene scene = _think(s => s.Match.Archer.transform.position = new Vector3(-5, 0, -1));
+		Assert.DoesNotContain(DefenseBattleSimAction.DebugStats, s => s.Actions.Exists(a => a.Card == CardName.Bomber && a.Position == scene.Match.Archer.GetPos()));
+	}
+
+	[Theory]
+	[InlineData(0.4f, false)]
+	[InlineData(0.5f, true)]
+	public void AntiMenaceRangedCandidate_IsOfferedOnlyAtSkillLevelsWhereItsActionIsEnabled(float skillLevel, bool offered)
+	{
+		// the Blue Wizard menaces Red's tower with no Red unit within MenaceRange of it; the spot is jittered by up to 1 a side
+		AIScene scene = _think(s =>
+		{
+			s.AI.SkillLevel = skillLevel;
+			s.Wizard.transform.position = new Vector3(-9, 0, 13);
+		});
+		Assert.Equal(offered, DefenseBattleSimAction.DebugStats.Exists(s => s.Actions[0].Card == CardName.Archer && Vector3.Distance(s.Actions[0].Position, scene.Wizard.GetPos()) < 1.5f));
+	}
+
+	[Fact]
+	public void TowerDamagedByANonMovingEnemy_GetsRangedCandidatesAgainstIt()
+	{
+		_think(s => s.Wizard.CurrentBattleStats.MaxSpeed = 0);
+		// the spawnable point farthest from the Wizard within the Archer's range (8)
+		Assert.Contains(DefenseBattleSimAction.DebugStats, s => s.Actions.Count == 1 && s.Actions[0].Card == CardName.Archer && s.Actions[0].Position == new Vector3(-10, 0, 10));
 	}
 
 	[Fact]
@@ -113,6 +161,7 @@ public class AITests
 		var slot = new GameObject("Slot");
 		slot.transform.SetParent(scene.Match.Wedge.transform);
 		slot.transform.localPosition = new Vector3(1, 0, -2);
+		scene.Match.Wedge.transform.position = new Vector3(4, 0, 3);
 		EngineHost.Load();
 		scene.Match.Command();
 		EngineHost.Frame(1f / 60f);

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace RALRENOR.AI {
     /// <summary>
     /// A god played by the AI: every ThinkInterval of its tactics data it calculates its actions and
-    /// logs the one of highest weight.
+    /// logs the one of highest weight this think, or none when no action has a weight above zero.
     /// </summary>
     public class AIPlayer : God {
         public List<ChooserWidgetElementData> Cards = new List<ChooserWidgetElementData>();
@@ -34,9 +34,10 @@ namespace RALRENOR.AI {
             }
             m_nextThinkTime = Time.time + TacticsData.ThinkInterval;
 
+            Tactics.Actions.ForEach(a => a.ClearChoice());
             Tactics.CalculateActions();
-            BestAction = Tactics.Actions.OrderByDescending(a => a.Weight).First();
-            Debug.Log(GodIDString + " AI: " + BestAction.DebugInfo + " at " + BestAction.Position + ", weight " + BestAction.Weight);
+            BestAction = Tactics.Actions.Where(a => a.Weight > 0).OrderByDescending(a => a.Weight).FirstOrDefault();
+            Debug.Log(GodIDString + " AI: " + (BestAction == null ? "none" : BestAction.DebugInfo + " at " + BestAction.Position + ", weight " + BestAction.Weight));
         }
     }
 }

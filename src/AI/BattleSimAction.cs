@@ -55,6 +55,13 @@ namespace RALRENOR.AI {
 
         public abstract string DebugInfo { get; }
 
+        /// <summary>
+        /// Drops the last Calculate's choice, so that Weight, Card and Position tell of the next one only.
+        /// </summary>
+        public void ClearChoice() {
+            m_bulkTester.ClearBest();
+        }
+
         public abstract void Calculate();
 
         protected SimAction _createSimAction(CardName card, Vector3 pos, float time) {

@@ -23,6 +23,11 @@ namespace RALRENOR.AI {
         public void Reset(AITactics.BattleSimParam param) {
             m_param = param;
             DebugStats.Clear();
+            ClearBest();
+        }
+
+        // drops the last run's best; its candidates stay in DebugStats
+        public void ClearBest() {
             Best = null;
             BestWeight = 0;
         }
