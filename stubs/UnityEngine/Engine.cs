@@ -323,9 +323,7 @@ namespace UnityEngine.AI
 		/// <summary>From source through the agent type's points, if any, to target; else a straight path.</summary>
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshQueryFilter filter, NavMeshPath path)
 		{
-			Vector3[] points;
-			AgentTypePoints.TryGetValue(filter.agentTypeID, out points);
-			path.corners = new[] { sourcePosition }.Concat(points ?? new Vector3[0]).Append(targetPosition).ToArray();
+			path.corners = new[] { sourcePosition }.Concat(AgentTypePoints.GetValueOrDefault(filter.agentTypeID, new Vector3[0])).Append(targetPosition).ToArray();
 			path.status = NavMeshPathStatus.PathComplete;
 			return true;
 		}

@@ -130,7 +130,7 @@ namespace UnityEngine
 
 		private static void Call(MonoBehaviour b, string callback)
 		{
-			if ((!b && callback != "OnDestroy") || (callback != "OnDestroy" && (!b.enabled || !b.gameObject.activeInHierarchy)) && callback != "Awake")
+			if (callback != "OnDestroy" && (!b || ((!b.enabled || !b.gameObject.activeInHierarchy) && callback != "Awake")))
 			{
 				return;
 			}
