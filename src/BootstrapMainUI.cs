@@ -332,13 +332,15 @@ public GameObject WwiseGlobalObject;
 
 		private void _loadedSetupChanged(VRTK_SDKManager sender, VRTK_SDKManager.LoadedSetupChangeEventArgs e)
 		{
-			// The handler unsubscribes first, so it runs for the first setup change only.
+			// The handler unsubscribes first, so it runs for the first setup change only, and in
+			// simulation mode once more for the simulator rig.
 			VRTK_SDKManager.UnsubscribeLoadedSetupChanged(new VRTK_SDKManager.LoadedSetupChangeEventHandler(this._loadedSetupChanged));
-			if (UserInfo.Current != null && UserInfo.Current.SimulationMode)
+			if (UserInfo.Current != null && UserInfo.Current.SimulationMode && e.currentSetup != this.SimulatorRig)
 			{
 				sender.UnloadSDKSetup(false);
 				// Simulation mode drops whatever SDK loaded and loads the simulator rig at index 0
 				// in its place.
+				VRTK_SDKManager.SubscribeLoadedSetupChanged(new VRTK_SDKManager.LoadedSetupChangeEventHandler(this._loadedSetupChanged));
 				sender.TryLoadSDKSetup(0, true, new VRTK_SDKSetup[]
 				{
 					this.SimulatorRig

@@ -133,7 +133,7 @@ namespace RALRENOR
 
 		private void OnDrawGizmos()
 		{
-			Gizmos.DrawLine(this.m_rayStart, this.m_rayDirection * 10000f);
+			Gizmos.DrawLine(this.m_rayStart, this.m_rayStart + this.m_rayDirection * 10000f);
 		}
 
 		private void Update()

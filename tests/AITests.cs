@@ -102,9 +102,11 @@ public class AITests
 	[Fact]
 	public void TowerDamagedByANonMovingEnemy_GetsRangedCandidatesAgainstIt()
 	{
-		_think(s => s.Wizard.CurrentBattleStats.MaxSpeed = 0);
+		AIScene scene = _think(s => s.Wizard.CurrentBattleStats.MaxSpeed = 0);
 		// the spawnable point farthest from the Wizard within the Archer's range (8)
 		Assert.Contains(DefenseBattleSimAction.DebugStats, s => s.Actions.Count == 1 && s.Actions[0].Card == CardName.Archer && s.Actions[0].Position == new Vector3(-10, 0, 10));
+		// the bomber on the menacing Blue Archer is still offered
+		Assert.Contains(DefenseBattleSimAction.DebugStats, s => s.Actions.Count == 1 && s.Actions[0].Card == CardName.Bomber && s.Actions[0].Position == scene.Match.Archer.GetPos());
 	}
 
 	[Fact]
@@ -119,6 +121,10 @@ public class AITests
 		Assert.DoesNotContain(CardName.Bomber, _candidateCards());
 		Assert.DoesNotContain(CardName.Fortify, _candidateCards());
 		Assert.Contains(CardName.Archer, _candidateCards());
+
+		// Red has no archer; a ranged card at its limit is offered nowhere
+		_think(s => s.AI.TacticsData.CommonData.BattleSimInfo.GetEntityInfos(CardName.Archer).ReserveLimit = 0);
+		Assert.DoesNotContain(CardName.Archer, _candidateCards());
 	}
 
 	[Fact]

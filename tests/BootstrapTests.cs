@@ -96,7 +96,7 @@ public class BootstrapTests : IDisposable
 		UserInfo.Current.SimulationMode = true;
 		BootstrapScene scene = _start(frames: 2);
 		Assert.Same(scene.Bootstrap.SimulatorRig, VRTK.VRTK_SDKManager.instance.loadedSetup);
-		Assert.Null(scene.WwiseListener);
+		Assert.Same(scene.Bootstrap.SimulatorRig.GetComponentInChildren<VRRig>().AudioListenerObject, scene.WwiseListener);
 		Assert.Equal(0.1f, scene.Tunnel.initialEffectSize);
 		Assert.Equal(0.5f, scene.Tunnel.maximumEffectSize);
 	}

@@ -60,6 +60,7 @@ public class UnitTests
 	[InlineData(false, false, 3)]
 	[InlineData(true, false, 2)]
 	[InlineData(false, true, 2)]
+	[InlineData(true, true, 2)]
 	public void Splash_HitsFoesInRadius_InsideConeAndUpToVictimLimit_BehemothCountsKills(bool cone, bool limitVictims, int expectedKills)
 	{
 		_gods();
@@ -72,9 +73,9 @@ public class UnitTests
 		behemoth.CurrentBattleStats.Damage = 10;
 		Unit[] foes =
 		{
+			MatchScene.AddUnit<Unit>("Aside", m_red, new Vector3(-1, 0, -0.3f), EntityType.Grunt),
 			MatchScene.AddUnit<Unit>("Front", m_red, new Vector3(0, 0, 1), EntityType.Grunt),
-			MatchScene.AddUnit<Unit>("Front2", m_red, new Vector3(0.5f, 0, 1.2f), EntityType.Grunt),
-			MatchScene.AddUnit<Unit>("Aside", m_red, new Vector3(-1, 0, -0.3f), EntityType.Grunt)
+			MatchScene.AddUnit<Unit>("Front2", m_red, new Vector3(0.5f, 0, 1.2f), EntityType.Grunt)
 		};
 		EngineHost.Load();
 		_run(1.2f);

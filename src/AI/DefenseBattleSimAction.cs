@@ -118,10 +118,17 @@ namespace RALRENOR.AI {
                 // its path; a non-moving one is only assassinated from range.
                 if (damager.AttackBattleStats.MaxSpeed > 0) {
                     _addTowerDefVsMobileUnit(battleStats, damager, attackedTower, meleeCards, m_battleSimParam, actionsLists);
+                    // that call has added every list, the menace candidates included
+                    actionsLists.Clear();
                 }
                 else {
                     _addTowerDefVsNonmobileUnit(damager);
                 }
+            }
+
+            // the menace candidates, when no mobile damager's branch has added them
+            foreach (ActionList actions in actionsLists) {
+                m_bulkTester.Add(actions);
             }
             
             _addDefensiveSpells(attackedTower);
@@ -400,7 +407,7 @@ namespace RALRENOR.AI {
         /// </summary>
         private void _addRangedDefense() {
             var towers = m_tactics.GetTowers(m_god);
-            foreach (CardName card in _getRangedDefCards()) {
+            foreach (CardName card in m_rangedCards) {
                 for (var towerIndex = 0; towerIndex < towers.Count; towerIndex++) {
                     var tower = towers[towerIndex];
 

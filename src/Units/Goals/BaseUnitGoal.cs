@@ -144,7 +144,7 @@ namespace RALRENOR.Units.Goals
             int numVictims = 0;
             EntityManager.Instance.MapEntitiesOfGodWithinRange(m_unit.OwnerGod.GetOpponent(), lastKnownPos, m_unit.CurrentBattleStats.DamageRadius, (entity) =>
             {
-                // Every entity reached counts as a victim, even one the cone leaves unharmed.
+                // Only entities the hit reaches count as victims; one outside the cone is skipped.
                 if (m_unit.CurrentKeywordStats.LimitVictims && numVictims >= m_unit.CurrentBattleStats.MaxTargets)
                 {
                     return;
@@ -157,6 +157,10 @@ namespace RALRENOR.Units.Goals
                     if (dot >= 1 - m_unit.CurrentKeywordStats.ConeDegrees / 180.0f)
                     {
                         _dealDamage(entity);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
                 else
