@@ -377,19 +377,19 @@ namespace RALRENOR.AI {
             actionsLists.Sort(m_simActionComparison);
 
             // take out dupes
-            for (int actionsListsKinda = 0; actionsListsKinda < actionsLists.Count - 1;) {
-                var actionsListsKindaThis = actionsLists[actionsListsKinda];
-                var actionsListsKindaNext = actionsLists[actionsListsKinda + 1];
+            for (int listIdx = 0; listIdx < actionsLists.Count - 1;) {
+                var thisList = actionsLists[listIdx];
+                var nextList = actionsLists[listIdx + 1];
 
-                bool equal = m_simActionComparer.Compare(actionsListsKindaThis, actionsListsKindaNext) == 0;
+                bool equal = m_simActionComparer.Compare(thisList, nextList) == 0;
 
                 if (equal) {
                     // remove
-                    actionsLists.RemoveAt(actionsListsKinda + 1);
+                    actionsLists.RemoveAt(listIdx + 1);
                 }
                 else {
                     // don't
-                    actionsListsKinda++;
+                    listIdx++;
                 }
             }
 
@@ -419,7 +419,7 @@ namespace RALRENOR.AI {
                     actionsToAdd.Add(_getRangedAction(card, tower, 0));
 
                     // ********* ACTION 2 - AVOID MENACES ************
-                    actionsToAdd.Add(_getRangedAction2(card, tower, 0));
+                    actionsToAdd.Add(_getRangedMidpointAction(card, tower, 0));
 
                     foreach (var action in actionsToAdd) {
                         _addActionIfValid(action);
@@ -472,9 +472,9 @@ namespace RALRENOR.AI {
         }
 
         // send people out to defend
-        private Action _getRangedAction2(CardName card, TestEntity tower, float timeTillCast) {
+        private Action _getRangedMidpointAction(CardName card, TestEntity tower, float timeTillCast) {
             UnitBattleStats stats = m_tactics.Data.GetBattleStats(card);
-            Vector3? spot = _getDefendTowerPos2(m_god, tower, stats.UnitAttackMaxRange);
+            Vector3? spot = _getDefendTowerMidpointPos(m_god, tower, stats.UnitAttackMaxRange);
             if (spot != null) {
                 return _createSimAction(card, spot.Value, timeTillCast);
             }
@@ -488,9 +488,7 @@ namespace RALRENOR.AI {
             if (!TacticsData.IsActionDisabled(ActionType.DefFromWizardByArcher, m_skillLevel)) {
                 Vector3? pos = m_tactics.GetUnthreatenedMenacePosForRangedUnit(m_god);
                 if (pos != null) {
-                    Vector3 p2 = pos.Value + m_tactics.GetJitterVector();
-
-                    return _createSimAction(card, p2, 0);
+                    return _createSimAction(card, pos.Value + m_tactics.GetJitterVector(), 0);
                 }
             }
             return null;
@@ -506,15 +504,14 @@ namespace RALRENOR.AI {
             }
         }
 
-        private Vector3? _getDefendTowerPos2(IGod god, TestEntity tower, float range) {
+        private Vector3? _getDefendTowerMidpointPos(IGod god, TestEntity tower, float range) {
             // use the midpoint between the tower and the position in front of it
             Vector3 towerPos = tower.GetPos();
             Vector3? inFront = m_tactics.GetInFrontTowerPos(god, tower);
             if (inFront != null) {
                 // Midpoint example: tower (0,0,0), front (4,0,2), search centre (2,0,1).
                 Vector3 center = (towerPos + inFront.Value) * 0.5f;
-                Vector3? gg = m_tactics.GoodRangedAssassinationSpot(god, center, range);
-                return gg;
+                return m_tactics.GoodRangedAssassinationSpot(god, center, range);
             }
             else {
                 return null;
@@ -524,7 +521,7 @@ namespace RALRENOR.AI {
         private Vector3? _getDefendTowerPosAlongGround(IGod god, TestEntity tower, float range) {
             Vector3? inFront = m_tactics.GetInFrontTowerPos(god, tower);
             if (inFront != null) {
-                return (this as DefenseBattleSimAction).m_tactics.GoodGroundRangedAssassinationSpot(god, inFront.Value, range);
+                return m_tactics.GoodGroundRangedAssassinationSpot(god, inFront.Value, range);
             }
             else {
                 return null;
