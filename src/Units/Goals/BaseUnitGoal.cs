@@ -95,16 +95,16 @@ namespace RALRENOR.Units.Goals
             // The agent type has to be set before each calculation, because the path is computed
             // for the current agent type.
             m_unit.PathSetAgentType(m_unitFormation.PrefferedAgentType);
-            NavMeshPath PrefferedAgenthPath = m_unit.PathDirtyCalculatePath(m_unit.GetPos(), endPos);
-            float PrefferedAgentlen = PathUtil.PathLength(PrefferedAgenthPath.corners);
+            NavMeshPath preferredAgentPath = m_unit.PathDirtyCalculatePath(m_unit.GetPos(), endPos);
+            float preferredAgentLen = PathUtil.PathLength(preferredAgentPath.corners);
 
             m_unit.PathSetAgentType(m_unitFormation.FallbackAgentType);
-            NavMeshPath FallbackAgenthPath = m_unit.PathDirtyCalculatePath(m_unit.GetPos(), endPos);
-            float FallbackAgentLen = PathUtil.PathLength(FallbackAgenthPath.corners);
+            NavMeshPath fallbackAgentPath = m_unit.PathDirtyCalculatePath(m_unit.GetPos(), endPos);
+            float fallbackAgentLen = PathUtil.PathLength(fallbackAgentPath.corners);
 
             // A zero-length fallback path makes this ratio infinite or NaN, and either one fails
             // the check, so the fallback path is used.
-            float pathRatio = PrefferedAgentlen / FallbackAgentLen;
+            float pathRatio = preferredAgentLen / fallbackAgentLen;
 
             //Max allowed ratio between new PrefferedAgent pathDistance and old pathDistance.
             float maxAllowedRatioBetweenPathDistance = 1.3f;
@@ -112,19 +112,19 @@ namespace RALRENOR.Units.Goals
             
             bool validStartPoint = false;
             
-            if (PrefferedAgenthPath.status != NavMeshPathStatus.PathInvalid && PrefferedAgenthPath.status != NavMeshPathStatus.PathPartial && MathUtil.WithinDistance(PrefferedAgenthPath.corners[0], m_unit.GetPos(), MAX_ALLOWED_DISTANCE_TO_PATH))
+            if (preferredAgentPath.status != NavMeshPathStatus.PathInvalid && preferredAgentPath.status != NavMeshPathStatus.PathPartial && MathUtil.WithinDistance(preferredAgentPath.corners[0], m_unit.GetPos(), MAX_ALLOWED_DISTANCE_TO_PATH))
                 validStartPoint = true;
 
-            if (PrefferedAgenthPath.status != NavMeshPathStatus.PathInvalid && PrefferedAgenthPath.status != NavMeshPathStatus.PathPartial && pathRatio < maxAllowedRatioBetweenPathDistance && validStartPoint)
+            if (preferredAgentPath.status != NavMeshPathStatus.PathInvalid && preferredAgentPath.status != NavMeshPathStatus.PathPartial && pathRatio < maxAllowedRatioBetweenPathDistance && validStartPoint)
             {
                 //Make sure the new path's starting location is close to unit's position. 
                 m_unit.PathSetAgentType(m_unitFormation.PrefferedAgentType);
-                m_unit.PathOverridePath(PrefferedAgenthPath);
+                m_unit.PathOverridePath(preferredAgentPath);
             }
             else
             {
                 m_unit.PathSetAgentType(m_unitFormation.FallbackAgentType);
-                m_unit.PathOverridePath(FallbackAgenthPath);
+                m_unit.PathOverridePath(fallbackAgentPath);
             }
         }
 
