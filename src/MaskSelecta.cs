@@ -149,12 +149,12 @@ namespace RALRENOR
 			RaycastHit raycastHit;
 			Player localPlayer = Player.LocalPlayer;
 			int personalIndex = 0;
-			bool SelectPressed = false;
+			bool selectPressed = false;
 
 			if (this.Test)
 			{
 				ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				SelectPressed = Input.GetMouseButtonUp(0);
+				selectPressed = Input.GetMouseButtonUp(0);
 				personalIndex = this.m_personalIndexTestBuffer;
 			}
 			else
@@ -163,13 +163,13 @@ namespace RALRENOR
 				{
 					return;
 				}
-				SelectPressed = localPlayer.IsSelectPressed();
+				selectPressed = localPlayer.IsSelectPressed();
 				personalIndex = localPlayer.CurrentPersonalMaskIndex();
 				ray = localPlayer.GetInputPointerRay(false);
 			}
             
             // Releasing select clears the arrow latch, so one press turns at most one page.
-            if (!SelectPressed)
+            if (!selectPressed)
             {
                 m_arrowSelectedLastFrame = false;
             }
@@ -205,18 +205,18 @@ namespace RALRENOR
 				}
 			}
 
-			MaskBoSelecta masks = boSelecta as MaskBoSelecta;
-			if (masks)
+			MaskBoSelecta maskSelecta = boSelecta as MaskBoSelecta;
+			if (maskSelecta)
 			{
-				this._handleMaskInput(masks, SelectPressed, localPlayer, personalIndex);
+				this._handleMaskInput(maskSelecta, selectPressed, localPlayer, personalIndex);
 			}
 			else if (boSelecta == this.LeftArrow)
 			{
-				this._handleArrowHit(boSelecta, SelectPressed, true);
+				this._handleArrowHit(boSelecta, selectPressed, true);
 			}
 			else if (boSelecta == this.RightArrow)
 			{
-				this._handleArrowHit(boSelecta, SelectPressed, false);
+				this._handleArrowHit(boSelecta, selectPressed, false);
 			}
 		}
 
@@ -358,7 +358,7 @@ namespace RALRENOR
 			else
 			{
 				this.LeftArrow.gameObject.SetActive(false);
-				this.LeftArrow.transform.localScale = new Vector3(1f, 1f, 1f);
+				this.LeftArrow.transform.localScale = Vector3.one;
 			}
 			if (this.m_activePage < this.Pages.Count - 1)
 			{
@@ -368,7 +368,7 @@ namespace RALRENOR
 			else
 			{
 				this.RightArrow.gameObject.SetActive(false);
-				this.RightArrow.transform.localScale = new Vector3(1f, 1f, 1f);
+				this.RightArrow.transform.localScale = Vector3.one;
 			}
 
 			// Clearing first means fast page turns create only the last page, after a full
