@@ -40,18 +40,16 @@ namespace RALRENOR
 		{
 			get
 			{
-				PlatformSettings result;
 				// VR settings apply only while isVRMode holds, so forcing non-VR from user info
 				// also switches to the desktop settings.
 				if (this.isVRMode)
 				{
-					result = this.VRSettings;
+					return this.VRSettings;
 				}
 				else
 				{
-					result = this.NonVRSettings;
+					return this.NonVRSettings;
 				}
-				return result;
 			}
 		}
 	public static 
@@ -209,7 +207,6 @@ public GameObject WwiseGlobalObject;
 		{
 			get
 			{
-				VRRig result;
 				if (this.isVRMode)
 				{
 					// The VR rig is looked up once and cached; if it is destroyed, Unity's null
@@ -218,13 +215,12 @@ public GameObject WwiseGlobalObject;
 					{
 						this.m_activeRig = UnityEngine.Object.FindObjectOfType<VRRig>();
 					}
-					result = this.m_activeRig;
+					return this.m_activeRig;
 				}
 				else
 				{
-					result = this.NonVRCameraRig;
+					return this.NonVRCameraRig;
 				}
-				return result;
 			}
 		
 		
@@ -267,20 +263,20 @@ public GameObject WwiseGlobalObject;
 				{
 					// Options compare in upper case, so "-nonvr" and "-NonVR" both match; the
 					// connect string after -JOINGAME keeps its case.
-					string text = commandLineArgs[i].ToUpper();
-					Debug.Log(i + ") " + text);
-					if (text == "-NONVR")
+					string arg = commandLineArgs[i].ToUpper();
+					Debug.Log(i + ") " + arg);
+					if (arg == "-NONVR")
 					{
 						Debug.Log("#EXE# -nonVR argument found - setting to NonVR");
 						this.VRMode = false;
 					}
 					// The bound check skips a trailing -JOINGAME that has no value after it.
-					if (text == "-JOINGAME" && i + 1 < commandLineArgs.Length)
+					if (arg == "-JOINGAME" && i + 1 < commandLineArgs.Length)
 					{
-						string text2 = commandLineArgs[i + 1];
-						Debug.Log("#EXE# JOINGAME argument found - connectString: " + text2);
+						string connectString = commandLineArgs[i + 1];
+						Debug.Log("#EXE# JOINGAME argument found - connectString: " + connectString);
 						this.FriendStatus = new SSTP.FriendStatus();
-						JsonUtil.Deserialize<SSTP.FriendStatus>(text2, ref this.m_friendStatus);
+						JsonUtil.Deserialize<SSTP.FriendStatus>(connectString, ref this.m_friendStatus);
 					}
 				}
 			}
@@ -299,10 +295,10 @@ public GameObject WwiseGlobalObject;
 			else
 			{
 				//stats for non steam
-				GameObject gameObject = GameObject.Find("GlobalSystem");
-				GameObject gameObject2 = new GameObject("NullStatsAndAchievements");
-				gameObject2.transform.SetParent(gameObject.transform);
-				gameObject2.AddComponent<NullStatsAndAchievements>();
+				GameObject globalSystem = GameObject.Find("GlobalSystem");
+				GameObject nullStats = new GameObject("NullStatsAndAchievements");
+				nullStats.transform.SetParent(globalSystem.transform);
+				nullStats.AddComponent<NullStatsAndAchievements>();
 				
 			}
 			// The suffix is appended to both lobby names, so a dev lobby keeps its players apart
