@@ -14,12 +14,12 @@ namespace RALRENOR
 		{
 			for (int i = 0; i < SceneManager.sceneCount; i++)
 			{
-				Scene sceneAt = SceneManager.GetSceneAt(i);
+				Scene scene = SceneManager.GetSceneAt(i);
 				// Each scene and object gets a foldout toggle; children are drawn only while their
 				// parent is expanded.
-				if (this._drawToggle(sceneAt, sceneAt.name, 0))
+				if (this._drawToggle(scene, scene.name, 0))
 				{
-					foreach (GameObject go in sceneAt.GetRootGameObjects())
+					foreach (GameObject go in scene.GetRootGameObjects())
 					{
 						this._drawGameObject(go, 1);
 					}
@@ -38,16 +38,16 @@ namespace RALRENOR
 			}
 		}
 
-		private bool _drawToggle(object go, string s, int depth)
+		private bool _drawToggle(object key, string label, int depth)
 		{
 			// Foldout state is keyed by the scene or object itself, and new entries start
 			// collapsed.
-			if (!this.m_foldouts.ContainsKey(go))
+			if (!this.m_foldouts.ContainsKey(key))
 			{
-				this.m_foldouts[go] = false;
+				this.m_foldouts[key] = false;
 			}
 			// Depth is shown as a run of dashes, so a depth of 2 gives the prefix "--".
-			return this.m_foldouts[go] = GUILayout.Toggle(this.m_foldouts[go], new string('-', depth) + s, new GUILayoutOption[0]);
+			return this.m_foldouts[key] = GUILayout.Toggle(this.m_foldouts[key], new string('-', depth) + label, new GUILayoutOption[0]);
 		}
 
 		private Dictionary<object, bool> m_foldouts = new Dictionary<object, bool>();

@@ -3,9 +3,9 @@ namespace RALRENOR.AI {
         /// <summary>
         /// Calls Calculate on each action in list order.
         /// </summary>
-        public static void CalculateActions(this IAIActionList ActionList) {
-            for (int i = 0; i < ActionList.Actions.Count; i++) {
-                ActionList.Actions[i].Calculate();
+        public static void CalculateActions(this IAIActionList actionList) {
+            for (int i = 0; i < actionList.Actions.Count; i++) {
+                actionList.Actions[i].Calculate();
             }
         }
     }
