@@ -65,22 +65,16 @@ namespace RALRENOR
 		{
 			if (this.Widget.PrimaryCards != null)
 			{
-				int i = 0;
-				int count = this.Widget.PrimaryCards.Count;
-				while (i < count)
+				for (int i = 0; i < this.Widget.PrimaryCards.Count; i++)
 				{
 					this.Widget.PrimaryCards[i].gameObject.SetActive(false);
-					i++;
 				}
 			}
 			if (this.Widget.SecondaryCards != null)
 			{
-				int j = 0;
-				int count2 = this.Widget.SecondaryCards.Count;
-				while (j < count2)
+				for (int j = 0; j < this.Widget.SecondaryCards.Count; j++)
 				{
 					this.Widget.SecondaryCards[j].gameObject.SetActive(false);
-					j++;
 				}
 			}
 		}
